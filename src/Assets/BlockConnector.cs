@@ -30,6 +30,7 @@ public class BlockConnector : MonoBehaviour
     void ConnectToNearbyBlocks()
     {
         if (isFixed) return;
+        isFixed = true;
 
         Collider2D[] nearby = Physics2D.OverlapCircleAll(transform.position, glueCheckRadius, blockLayer);
         foreach (var col in nearby)
@@ -40,8 +41,6 @@ public class BlockConnector : MonoBehaviour
                 AttachToBlock(neighbor);
             }
         }
-
-        isFixed = true;
     }
 
     void AttachToBlock(GameObject neighbor)

@@ -20,6 +20,7 @@ public class NoBorderBlockConnector : MonoBehaviour
     private void ConnectToNearbyBlocks()
     {
         if (isFixed) return; // Fixed blocks don't need to glue, but they can be glued to other blocks
+        isFixed = true; // Mark this block as glued
 
         Collider2D[] detectedBlocks = Physics2D.OverlapCircleAll(transform.position, glueCheckRadius, blockLayer);
 
@@ -33,8 +34,6 @@ public class NoBorderBlockConnector : MonoBehaviour
                 AttachToBlock(neighborBlock);
             }
         }
-
-        isFixed = true; // Mark this block as glued
     }
 
     private void AttachToBlock(GameObject neighbor)
