@@ -227,7 +227,7 @@ public static class Host
 
     static KeyCode Key(string word)
     {
-        return Enum.TryParse(word, out KeyCode key) && Enum.IsDefined(key) && !char.IsDigit(word[0]) ? key : throw new FormatException("unknown key " + word);
+        return Enum.GetNames<KeyCode>().Contains(word) ? Enum.Parse<KeyCode>(word) : throw new FormatException("unknown key " + word);
     }
 
     // As a UI button's click does: the public method on each live behaviour, with the button's one argument if it takes one.

@@ -27,7 +27,7 @@ public class MachineTests : Play
     }
 
     [Fact]
-    public void BlockFallingOntoASpikeLosesItsDamage()
+    public void BlockFallingOntoASpikeLosesTheSpikesDamage()
     {
         Place("Alpha1", 0f, 4f);
         var block = Named("Block(Clone)").Single().GetComponent<BlockDamaging>();
