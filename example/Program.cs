@@ -233,15 +233,14 @@ public static class Host
     // As a UI button's click does: the public method on each live behaviour, with the button's one argument if it takes one.
     static void Call(string methodName, string argument)
     {
-        var behaviours = Engine.LiveObjects().Where(o => o.activeSelf).SelectMany(o => o.GetComponents<MonoBehaviour>()).ToList();
-        var receivers = behaviours.Where(b => b.GetType().GetMethod(methodName) != null).ToList();
+        var receivers = Engine.Active().SelectMany(o => o.GetComponents<MonoBehaviour>())
+            .Select(b => (behaviour: b, method: b.GetType().GetMethod(methodName))).Where(r => r.method != null).ToList();
         if (receivers.Count == 0)
         {
             throw new ArgumentException("no live behaviour has a public method " + methodName);
         }
-        foreach (var behaviour in receivers.Where(b => b))
+        foreach (var (behaviour, method) in receivers.Where(r => r.behaviour))
         {
-            var method = behaviour.GetType().GetMethod(methodName);
             method.Invoke(behaviour, method.GetParameters().Select(p => Convert.ChangeType(argument, p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
         }
     }

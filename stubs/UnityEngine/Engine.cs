@@ -16,7 +16,7 @@ namespace UnityEngine
             return objects.Where(o => !o.isPrefab && !o.destroyed).ToList();
         }
 
-        internal static IEnumerable<GameObject> Active()
+        public static IEnumerable<GameObject> Active()
         {
             return LiveObjects().Where(o => o.activeSelf);
         }
