@@ -122,7 +122,6 @@ public static class Host
     {
         var block = Part("Block", "Block");
         block.layer = BlockLayer;
-        block.AddComponent<BoxCollider>();
         if (noBorders)
         {
             block.AddComponent<NoBorderBlockConnector>().blockLayer = 1 << BlockLayer;

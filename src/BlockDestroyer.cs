@@ -20,7 +20,8 @@ public class BlockDestroyer : MonoBehaviour
     {
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
-        if (Physics.Raycast(ray, out RaycastHit hit, Mathf.Infinity, blockLayer))
+        RaycastHit2D hit = Physics2D.GetRayIntersection(ray, Mathf.Infinity, blockLayer);
+        if (hit.collider != null)
         {
             currentTarget = hit.collider.gameObject;
         }

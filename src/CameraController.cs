@@ -66,8 +66,8 @@ public class CameraController : MonoBehaviour
         float camHeight = cam.orthographicSize;
         float camWidth = cam.orthographicSize * cam.aspect;
 
-        float clampedX = Mathf.Clamp(transform.position.x, minX + camWidth, maxX - camWidth);
-        float clampedY = Mathf.Clamp(transform.position.y, minY + camHeight, maxY - camHeight);
+        float clampedX = Mathf.Clamp(transform.position.x, Mathf.Min(minX + camWidth, (minX + maxX) / 2), Mathf.Max(maxX - camWidth, (minX + maxX) / 2));
+        float clampedY = Mathf.Clamp(transform.position.y, Mathf.Min(minY + camHeight, (minY + maxY) / 2), Mathf.Max(maxY - camHeight, (minY + maxY) / 2));
 
         transform.position = new Vector3(clampedX, clampedY, transform.position.z);
     }

@@ -57,7 +57,7 @@ public class RocketEngineControl : MonoBehaviour
 
         // Rotation control (Left/Right arrows)
         float torqueInput = Input.GetAxis("Horizontal");
-        rb.AddTorque(-torqueInput * rotationSpeed * Time.fixedDeltaTime);
+        rb.AddTorque(-torqueInput * rotationSpeed * Time.deltaTime);
     }
 
     private void ApplyPhysics()

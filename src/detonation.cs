@@ -20,7 +20,7 @@ public class detonation : MonoBehaviour
 
         // Simple method: Use relative velocity and other object's mass
         float impactForce = collision.relativeVelocity.magnitude * 
-                           collision.otherRigidbody.mass;
+                           collision.rigidbody.mass;
 
         if (logImpactForce)
             Debug.Log($"Impact force: {impactForce} (Minimum needed: {minimumForceToExplode})");

@@ -240,5 +240,7 @@ public class CameraTests : Play
         Assert.Equal(2f, Camera.orthographicSize);
         Type("scroll -100", "frames");
         Assert.Equal(20f, Camera.orthographicSize);
+        Type("frames");
+        At(Camera.gameObject, 0f, 0f);
     }
 }

@@ -142,11 +142,10 @@ public class MachineTests : Play
     }
 
     [Fact]
-    public void GunFiresEveryFireRateAlongItsRightUntilStopped()
+    public void GunFiresFromItsStartEveryFireRateAlongItsRightAndWhileSpaceIsHeld()
     {
         Place("Alpha4", -3f, 0f);
         var gun = Named("MachineGun(Clone)").Single();
-        Type("press Space", "frames", "release Space", "frames 2");
         var bullet = Named("Bullet(Clone)").Single();
         Assert.Equal(20f, bullet.GetComponent<Rigidbody2D>().linearVelocity.x);
         Assert.True(gun.GetComponent<ParticleSystem>().isPlaying && gun.GetComponent<AudioSource>().isPlaying);
@@ -156,17 +155,20 @@ public class MachineTests : Play
         Assert.Equal(2, Named("Bullet(Clone)").Length);
         Type("call StopFiring", "frames 10");
         Assert.Equal(2, Named("Bullet(Clone)").Length);
-        Type("call SetFiring true", "frames");
+        Type("press Space", "frames 2");
         Assert.Equal(3, Named("Bullet(Clone)").Length);
+        Type("release Space", "frames 10");
+        Assert.Equal(3, Named("Bullet(Clone)").Length);
+        Type("call SetFiring true", "frames");
+        Assert.Equal(4, Named("Bullet(Clone)").Length);
     }
 
     [Fact]
     public void BulletGoesATenthOfASecondAfterItsHit()
     {
-        Place("Alpha4", -2f, 0f);
         Place("Alpha1", 0f, 0f);
+        Place("Alpha4", -2f, 0f);
         var block = Named("Block(Clone)").Single().GetComponent<BlockDamaging>();
-        Type("press Space", "frames", "release Space", "frames 2");
         var bullet = Named("Bullet(Clone)").Single();
         for (int frame = 0; frame < 20 && block.blockHp == 100; frame++)
         {
@@ -192,13 +194,13 @@ public class MachineTests : Play
     [Fact]
     public void BulletSetsTheBombOffAndTheBlastPushesTheBodiesAround()
     {
-        Place("Alpha4", -3f, 0f);
         Place("Alpha5", 0f, 0f);
         Place("Alpha1", 2f, 0f);
         Click(0f, 2f);
         var bomb = Named("Bomb(Clone)").Single();
         Type("gizmos");
         Assert.Contains("wire sphere (0.00, 0.00, 0.00) radius 3 RGBA(1.000, 0.000, 0.000, 1.000)", log.ToString());
+        Place("Alpha4", -3f, 0f);
         Type("press Space", "frames", "release Space", "frames 10");
         Assert.False(bomb);
         Assert.Single(Named("Explosion(Clone)"));

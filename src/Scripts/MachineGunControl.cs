@@ -16,6 +16,11 @@ public class MachineGunControl : MonoBehaviour
     private float nextFireTime;
     private bool isFiring;
 
+    void Start()
+    {
+        SetFiring(startFiringOnAwake);
+    }
+
     void Update()
     {
         if (isFiring && Time.time >= nextFireTime)
@@ -24,9 +29,14 @@ public class MachineGunControl : MonoBehaviour
             nextFireTime = Time.time + fireRate;
         }
 
-        if (Input.GetKeyUp(KeyCode.Space))
+        if (Input.GetKeyDown(KeyCode.Space))
         {
             StartFiring();
+        }
+
+        if (Input.GetKeyUp(KeyCode.Space))
+        {
+            StopFiring();
         }
     }
 

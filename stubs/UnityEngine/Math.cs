@@ -49,8 +49,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public float this[int index] => index == 0 ? x : index == 1 ? y : z;
-
         public float magnitude => (float)Math.Sqrt(Dot(this, this));
 
         public Vector3 normalized => magnitude > 1e-5f ? this * (1f / magnitude) : new Vector3(0f, 0f, 0f);
@@ -121,6 +119,10 @@ namespace UnityEngine
         public const float Infinity = float.PositiveInfinity;
 
         public static float Round(float f) => (float)Math.Round(f);
+
+        public static float Min(float a, float b) => Math.Min(a, b);
+
+        public static float Max(float a, float b) => Math.Max(a, b);
 
         public static float Clamp(float value, float min, float max)
         {

@@ -72,8 +72,13 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject;
-        public Rigidbody2D otherRigidbody;
+        public Rigidbody2D rigidbody;
         public Vector2 relativeVelocity;
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider;
     }
 
     public class Joint2D : Behaviour
@@ -122,6 +127,22 @@ namespace UnityEngine
             return Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0 && c.Distance(point) <= radius).ToArray<Collider2D>();
         }
 
+        // The nearest box on the layers of layerMask that the ray crosses within distance, each box lying flat at its depth.
+        public static RaycastHit2D GetRayIntersection(Ray ray, float distance, int layerMask)
+        {
+            var hit = new RaycastHit2D();
+            foreach (var box in Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0))
+            {
+                float along = (box.transform.position.z - ray.origin.z) / ray.direction.z;
+                if (along >= 0f && along <= distance && box.Distance(ray.origin + ray.direction * along) == 0f)
+                {
+                    distance = along;
+                    hit.collider = box;
+                }
+            }
+            return hit;
+        }
+
         static bool Dynamic(Component part)
         {
             var body = part.GetComponent<Rigidbody2D>();
@@ -139,7 +160,7 @@ namespace UnityEngine
             self.gameObject.SendMessage(message, new Collision2D
             {
                 gameObject = other.gameObject,
-                otherRigidbody = other.GetComponent<Rigidbody2D>(),
+                rigidbody = other.GetComponent<Rigidbody2D>(),
                 relativeVelocity = Velocity(other) - Velocity(self)
             });
         }
