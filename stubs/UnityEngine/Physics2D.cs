@@ -117,21 +117,22 @@ namespace UnityEngine
         public static Vector2 gravity = new Vector2(0f, -9.81f);
         internal static HashSet<(BoxCollider2D, BoxCollider2D)> contacts = new HashSet<(BoxCollider2D, BoxCollider2D)>();
 
-        static List<BoxCollider2D> Colliders()
+        // The live boxes on the layers of layerMask.
+        static List<BoxCollider2D> Colliders(int layerMask = -1)
         {
-            return Engine.Active().SelectMany(o => o.GetComponents<BoxCollider2D>()).ToList();
+            return Engine.Active().Where(o => (layerMask & 1 << o.layer) != 0).SelectMany(o => o.GetComponents<BoxCollider2D>()).ToList();
         }
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = -1)
         {
-            return Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0 && c.Distance(point) <= radius).ToArray<Collider2D>();
+            return Colliders(layerMask).Where(c => c.Distance(point) <= radius).ToArray<Collider2D>();
         }
 
         // The nearest box on the layers of layerMask that the ray crosses within distance, each box lying flat at its depth.
         public static RaycastHit2D GetRayIntersection(Ray ray, float distance, int layerMask)
         {
             var hit = new RaycastHit2D();
-            foreach (var box in Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0))
+            foreach (var box in Colliders(layerMask))
             {
                 float along = (box.transform.position.z - ray.origin.z) / ray.direction.z;
                 if (along >= 0f && along <= distance && box.Distance(ray.origin + ray.direction * along) == 0f)
