@@ -69,9 +69,9 @@ public class BlockSelect : MonoBehaviour
             return;
         }
 
-        Quaternion YourPlaceRotation = Quaternion.Euler(0, 0, placeRotation*90);
+        Quaternion rotation = Quaternion.Euler(0, 0, placeRotation*90);
 
-        GameObject newBlock = Instantiate(blockPrefabs[currentBlockIndex], mousePosition, YourPlaceRotation);
+        GameObject newBlock = Instantiate(blockPrefabs[currentBlockIndex], mousePosition, rotation);
 
         if (blockParent != null)
         {

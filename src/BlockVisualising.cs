@@ -17,9 +17,9 @@ public class BlockVisualising : MonoBehaviour
         Vector3 mousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         mousePosition.z = 0f;
 
-        Quaternion YourPlaceRotation = Quaternion.Euler(0, 0, placeRotation*90);
+        Quaternion rotation = Quaternion.Euler(0, 0, placeRotation*90);
 
-        newBlock = Instantiate(blockPrefabs[currentBlockIndex], mousePosition, YourPlaceRotation);
+        newBlock = Instantiate(blockPrefabs[currentBlockIndex], mousePosition, rotation);
     }
 
     void Update()
@@ -65,10 +65,10 @@ public class BlockVisualising : MonoBehaviour
         Vector3 mousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         mousePosition.z = 0f;
 
-        Quaternion YourPlaceRotation = Quaternion.Euler(0, 0, placeRotation*90);
+        Quaternion rotation = Quaternion.Euler(0, 0, placeRotation*90);
         
         Destroy(newBlock);
-        newBlock = Instantiate(blockPrefabs[currentBlockIndex], mousePosition, YourPlaceRotation);
+        newBlock = Instantiate(blockPrefabs[currentBlockIndex], mousePosition, rotation);
     }
 
     void PlaceBlock()
