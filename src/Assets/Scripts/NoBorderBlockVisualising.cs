@@ -12,12 +12,12 @@ public class NoBorderBlockVisualising : MonoBehaviour
 
     void Start()
     {
-        Vector3 clickPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        clickPosition.z = 0;
+        Vector3 mousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        mousePosition.z = 0;
 
         Quaternion rotation = Quaternion.Euler(0, 0, placeRotation);
 
-        newBlock = Instantiate(blockPrefabs[currentBlockIndex], clickPosition, rotation);
+        newBlock = Instantiate(blockPrefabs[currentBlockIndex], mousePosition, rotation);
 
     }
 
@@ -68,22 +68,22 @@ public class NoBorderBlockVisualising : MonoBehaviour
 
     void CreateBlock()
     {
-        Vector3 clickPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        clickPosition.z = 0;
+        Vector3 mousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        mousePosition.z = 0;
 
         Destroy(newBlock);
 
         Quaternion rotation = Quaternion.Euler(0, 0, placeRotation);
 
-        newBlock = Instantiate(blockPrefabs[currentBlockIndex], clickPosition, rotation);
+        newBlock = Instantiate(blockPrefabs[currentBlockIndex], mousePosition, rotation);
 
     }
 
     void PlaceBlock()
     {
-        Vector3 clickPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        clickPosition.z = 0;
+        Vector3 mousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        mousePosition.z = 0;
 
-        newBlock.transform.position = clickPosition;
+        newBlock.transform.position = mousePosition;
     }
 }
