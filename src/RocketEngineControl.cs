@@ -63,8 +63,8 @@ public class RocketEngineControl : MonoBehaviour
     private void ApplyPhysics()
     {
         // Apply thrust in the rocket's up direction
-        Vector2 thrustForce = transform.up;
-        rb.AddForce(thrustForce * maxThrust * currentThrottle);
+        Vector2 thrustDirection = transform.up;
+        rb.AddForce(thrustDirection * maxThrust * currentThrottle);
     }
 
     private void UpdateEngineEffects()
